@@ -445,9 +445,14 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 											moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 											moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 											liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-											if (liRetVal == 2000)
+											if (liRetVal != 2000)
 											{
-												loResult.RetVal = 2000;
+												oDbTransaction.Rollback();
+												loResult.RetVal = -1;
+												loResult.Message = "Record Not Added";
+												loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
+												loResult.WriteError();
+												return loResult;
 											}
 										}
 									}
@@ -556,9 +561,14 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 											moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 											moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 											liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-											if (liRetVal == 2000)
+											if (liRetVal != 2000)
 											{
-												loResult.RetVal = 2000;
+												oDbTransaction.Rollback();
+												loResult.RetVal = -1;
+												loResult.Message = "Record Not Added";
+												loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
+												loResult.WriteError();
+												return loResult;
 											}
 										}
 									}
@@ -949,11 +959,14 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 											moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 											moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 											liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-											if (liRetVal == 2000)
+											if (liRetVal != 2000)
 											{
-												// Only a 2000 sets RetVal here. The final value
-												// still comes from the line after Commit.
-												loResult.RetVal = 2000;
+												oDbTransaction.Rollback();
+												loResult.RetVal = -1;
+												loResult.Message = "Record Not Added";
+												loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
+												loResult.WriteError();
+												return loResult;
 											}
 										}
 									}
@@ -1062,9 +1075,14 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 											moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 											moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 											liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-											if (liRetVal == 2000)
+											if (liRetVal != 2000)
 											{
-												loResult.RetVal = 2000;
+												oDbTransaction.Rollback();
+												loResult.RetVal = -1;
+												loResult.Message = "Record Not Added";
+												loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
+												loResult.WriteError();
+												return loResult;
 											}
 										}
 									}

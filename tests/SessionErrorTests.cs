@@ -14,6 +14,9 @@ namespace WelnoRel.SAMS.Tests
 			return new TheoryData<string, Session>
 			{
 				{ null, Sessions.Machine("Windows", null) },
+				// A detail-info row without a machine name, in both overloads.
+				{ null, Sessions.Machine("Sql Server", "SQL-REFUSED", null) },
+				{ "refused", Sessions.Machine("Cisco", "CISCO-REFUSED", null) },
 			};
 		}
 
