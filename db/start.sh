@@ -3,6 +3,7 @@
 # its user, and loads the schema and stored procedures. Safe to run again.
 set -euo pipefail
 cd "$(dirname "$0")"
+export PATH="$PATH:/usr/sbin:/sbin"
 
 if ! command -v mariadbd >/dev/null 2>&1; then
 	export DEBIAN_FRONTEND=noninteractive
