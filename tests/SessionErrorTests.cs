@@ -7,8 +7,6 @@ namespace WelnoRel.SAMS.Tests
 {
 	public class SessionErrorTests
 	{
-		private static readonly int[] NothingSaved = new int[9];
-
 		public static TheoryData<string, Session> RefusedSaves()
 		{
 			return new TheoryData<string, Session>
@@ -34,7 +32,7 @@ namespace WelnoRel.SAMS.Tests
 
 			Assert.Equal(-1, loResult.RetVal);
 			Assert.Equal(liBefore, Sessions.NewestCode());
-			Assert.Equal(NothingSaved, Sessions.RowsFrom(liBefore + 1));
+			Assert.Equal(Sessions.NothingSaved, Sessions.RowsFrom(liBefore + 1));
 		}
 
 		[Fact]
@@ -48,7 +46,7 @@ namespace WelnoRel.SAMS.Tests
 
 			Assert.Equal(2001, loResult.RetVal);
 			Assert.Equal(liBefore, Sessions.NewestCode());
-			Assert.Equal(NothingSaved, Sessions.RowsFrom(liBefore + 1));
+			Assert.Equal(Sessions.NothingSaved, Sessions.RowsFrom(liBefore + 1));
 		}
 
 		[Fact]

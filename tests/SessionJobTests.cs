@@ -46,7 +46,7 @@ namespace WelnoRel.SAMS.Tests
 			Assert.Equal(2000, loResult.RetVal);
 			Assert.Equal("Record(s) Deleted", loResult.Message);
 			Assert.DoesNotContain(Sessions.List().Rows.Cast<DataRow>(), r => Convert.ToInt32(r["INSECODE"]) == liCode);
-			Assert.Equal(new int[FullSession.Length], Sessions.RowsFrom(liCode));
+			Assert.Equal(Sessions.NothingSaved, Sessions.RowsFrom(liCode));
 		}
 
 		[Fact]

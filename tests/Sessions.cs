@@ -24,6 +24,11 @@ namespace WelnoRel.SAMS.Tests
 		private static readonly string[] Tables = { "Sessn", "Sewin", "Seorl", "SeSqlServer", "SeCisco", "Segrp", "Segin", "Segdt", "SegdtInfo" };
 
 		/// <summary>
+		/// What RowsFrom gives when no session from that code on has a row.
+		/// </summary>
+		public static readonly int[] NothingSaved = new int[Tables.Length];
+
+		/// <summary>
 		/// A machine with one group, group info, detail and detail info, each named after the machine.
 		/// </summary>
 		public static Session Machine(string rsType, string rsName, string rsDetailInfoName)
