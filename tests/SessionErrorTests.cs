@@ -14,6 +14,8 @@ namespace WelnoRel.SAMS.Tests
 				{ null, Sessions.Machine("Windows", null) },
 				// A detail-info row without a machine name, in both overloads.
 				{ null, Sessions.Machine("Sql Server", "SQL-REFUSED", null) },
+				{ null, Sessions.Machine("Cisco", "CISCO-REFUSED", null) },
+				{ "refused", Sessions.Machine("Sql Server", "SQL-REFUSED", null) },
 				{ "refused", Sessions.Machine("Cisco", "CISCO-REFUSED", null) },
 			};
 		}
