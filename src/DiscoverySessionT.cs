@@ -95,7 +95,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 					// value is treated as a refusal. The transaction is rolled back and -1 is
 					// returned, so the caller sees -1 for a refusal, 2001 for an exception and
 					// 2000 for a full save.
-					if (liRetVal != 2000)
+					if (liRetVal != (int)RetVal.SUCCESS)
 					{
 						loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
 						loResult.Message = "Session could not be Saved";
@@ -134,7 +134,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 							moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 							moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 							liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-							if (liRetVal != 2000)
+							if (liRetVal != (int)RetVal.SUCCESS)
 							{
 								loResult.Message = "Error Occured while saving Windows Session";
 								loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -161,7 +161,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 								moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 								moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 								liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-								if (liRetVal != 2000)
+								if (liRetVal != (int)RetVal.SUCCESS)
 								{
 									loResult.Message = "Error Occured while saving Windows Session";
 									loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -187,7 +187,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 									moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 									moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 									liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-									if (liRetVal != 2000)
+									if (liRetVal != (int)RetVal.SUCCESS)
 									{
 										oDbTransaction.Rollback();
 										loResult.Message = "Error Occured while saving Windows Session";
@@ -211,7 +211,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 										moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 										moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 										liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-										if (liRetVal != 2000)
+										if (liRetVal != (int)RetVal.SUCCESS)
 										{
 											oDbTransaction.Rollback();
 											loResult.RetVal = -1;
@@ -224,7 +224,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 										// overwrites it with -1 before returning, and a completed
 										// save sets 2000 again after Commit. A caller only ever
 										// sees -1, 2000 or 2001.
-										loResult.RetVal = 2000;
+										loResult.RetVal = (int)RetVal.SUCCESS;
 									}
 								}
 							}
@@ -240,7 +240,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 							moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 							moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 							liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-							if (liRetVal != 2000)
+							if (liRetVal != (int)RetVal.SUCCESS)
 							{
 								loResult.Message = "Error Occured while saving Windows Session";
 								loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -262,7 +262,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 								moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 								moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 								liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-								if (liRetVal != 2000)
+								if (liRetVal != (int)RetVal.SUCCESS)
 								{
 									loResult.Message = "Error Occured while saving Windows Session";
 									loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -285,7 +285,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 									moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 									moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 									liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-									if (liRetVal != 2000)
+									if (liRetVal != (int)RetVal.SUCCESS)
 									{
 										oDbTransaction.Rollback();
 										loResult.Message = "Error Occured while saving Windows Session";
@@ -316,7 +316,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 											moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 											moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 											liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-											if (liRetVal != 2000)
+											if (liRetVal != (int)RetVal.SUCCESS)
 											{
 												oDbTransaction.Rollback();
 												loResult.RetVal = -1;
@@ -328,7 +328,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 											// Provisional like the other in-loop values. The value
 											// returned is decided by a failure path or by the line
 											// after Commit.
-											loResult.RetVal = 2000;
+											loResult.RetVal = (int)RetVal.SUCCESS;
 										}
 									}
 								}
@@ -346,7 +346,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 							moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 							moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 							liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-							if (liRetVal != 2000)
+							if (liRetVal != (int)RetVal.SUCCESS)
 							{
 								loResult.Message = "Error Occured while saving Windows Session";
 								loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -368,7 +368,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 								moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 								moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 								liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-								if (liRetVal != 2000)
+								if (liRetVal != (int)RetVal.SUCCESS)
 								{
 									loResult.Message = "Error Occured while saving Windows Session";
 									loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -391,7 +391,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 									moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 									moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 									liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-									if (liRetVal != 2000)
+									if (liRetVal != (int)RetVal.SUCCESS)
 									{
 										oDbTransaction.Rollback();
 										loResult.Message = "Error Occured while saving Windows Session";
@@ -415,7 +415,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 										moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 										moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 										liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-										if (liRetVal != 2000)
+										if (liRetVal != (int)RetVal.SUCCESS)
 										{
 											oDbTransaction.Rollback();
 											loResult.RetVal = -1;
@@ -445,7 +445,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 											moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 											moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 											liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-											if (liRetVal != 2000)
+											if (liRetVal != (int)RetVal.SUCCESS)
 											{
 												oDbTransaction.Rollback();
 												loResult.RetVal = -1;
@@ -467,7 +467,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 							moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 							moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 							liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-							if (liRetVal != 2000)
+							if (liRetVal != (int)RetVal.SUCCESS)
 							{
 								loResult.Message = "Error Occured while saving Windows Session";
 								loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -489,7 +489,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 								moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 								moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 								liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-								if (liRetVal != 2000)
+								if (liRetVal != (int)RetVal.SUCCESS)
 								{
 									loResult.Message = "Error Occured while saving Windows Session";
 									loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -512,7 +512,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 									moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 									moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 									liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-									if (liRetVal != 2000)
+									if (liRetVal != (int)RetVal.SUCCESS)
 									{
 										oDbTransaction.Rollback();
 										loResult.Message = "Error Occured while saving Windows Session";
@@ -536,7 +536,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 										moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 										moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 										liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-										if (liRetVal != 2000)
+										if (liRetVal != (int)RetVal.SUCCESS)
 										{
 											oDbTransaction.Rollback();
 											loResult.RetVal = -1;
@@ -561,7 +561,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 											moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 											moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 											liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-											if (liRetVal != 2000)
+											if (liRetVal != (int)RetVal.SUCCESS)
 											{
 												oDbTransaction.Rollback();
 												loResult.RetVal = -1;
@@ -583,7 +583,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 					oDbTransaction.Commit();
 					// Set only after Commit returns. If Commit itself throws, the catch reports
 					// 2001 and 2000 is never set.
-					loResult.RetVal = 2000;
+					loResult.RetVal = (int)RetVal.SUCCESS;
 					// Closing here and disposing at the end of the using block are both harmless
 					// on an already closed connection.
 					oDbConnection.Close();
@@ -598,7 +598,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 				loResult.WriteError();
 				// 2001 marks an exception, distinct from -1, which marks a procedure that returned
 				// something other than 2000.
-				loResult.RetVal = 2001;
+				loResult.RetVal = (int)RetVal.FAILURE;
 				// The Connection check is what makes this Rollback reachable only for a live
 				// transaction. A transaction that has been committed or rolled back reports a null
 				// Connection, so the check skips a second Rollback that would throw inside the
@@ -647,7 +647,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 					// must be read before the loop.
 					liSessionCode = (int)moDatabase.GetParameterValue(moDbCommand, "oCode");
 					liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-					if (liRetVal != 2000)
+					if (liRetVal != (int)RetVal.SUCCESS)
 					{
 						loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
 						loResult.Message = "Session could not be Saved";
@@ -673,7 +673,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 							moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 							moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 							liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-							if (liRetVal != 2000)
+							if (liRetVal != (int)RetVal.SUCCESS)
 							{
 								loResult.Message = "Error Occured while saving Windows Session";
 								loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -695,7 +695,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 								moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 								moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 								liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-								if (liRetVal != 2000)
+								if (liRetVal != (int)RetVal.SUCCESS)
 								{
 									loResult.Message = "Error Occured while saving Windows Session";
 									loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -718,7 +718,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 									moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 									moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 									liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-									if (liRetVal != 2000)
+									if (liRetVal != (int)RetVal.SUCCESS)
 									{
 										oDbTransaction.Rollback();
 										loResult.Message = "Error Occured while saving Windows Session";
@@ -742,7 +742,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 										moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 										moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 										liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-										if (liRetVal != 2000)
+										if (liRetVal != (int)RetVal.SUCCESS)
 										{
 											oDbTransaction.Rollback();
 											loResult.RetVal = -1;
@@ -753,7 +753,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 										}
 										// Provisional. A failure path overwrites it with -1, and a
 										// full save sets 2000 after Commit.
-										loResult.RetVal = 2000;
+										loResult.RetVal = (int)RetVal.SUCCESS;
 									}
 								}
 							}
@@ -766,7 +766,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 							moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 							moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 							liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-							if (liRetVal != 2000)
+							if (liRetVal != (int)RetVal.SUCCESS)
 							{
 								loResult.Message = "Error Occured while saving Windows Session";
 								loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -788,7 +788,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 								moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 								moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 								liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-								if (liRetVal != 2000)
+								if (liRetVal != (int)RetVal.SUCCESS)
 								{
 									loResult.Message = "Error Occured while saving Windows Session";
 									loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -811,7 +811,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 									moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 									moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 									liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-									if (liRetVal != 2000)
+									if (liRetVal != (int)RetVal.SUCCESS)
 									{
 										oDbTransaction.Rollback();
 										loResult.Message = "Error Occured while saving Windows Session";
@@ -839,7 +839,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 											moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 											moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 											liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-											if (liRetVal != 2000)
+											if (liRetVal != (int)RetVal.SUCCESS)
 											{
 												oDbTransaction.Rollback();
 												loResult.RetVal = -1;
@@ -848,7 +848,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 												loResult.WriteError();
 												return loResult;
 											}
-											loResult.RetVal = 2000;
+											loResult.RetVal = (int)RetVal.SUCCESS;
 										}
 									}
 								}
@@ -863,7 +863,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 							moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 							moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 							liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-							if (liRetVal != 2000)
+							if (liRetVal != (int)RetVal.SUCCESS)
 							{
 								loResult.Message = "Error Occured while saving Windows Session";
 								loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -885,7 +885,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 								moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 								moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 								liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-								if (liRetVal != 2000)
+								if (liRetVal != (int)RetVal.SUCCESS)
 								{
 									loResult.Message = "Error Occured while saving Windows Session";
 									loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -908,7 +908,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 									moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 									moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 									liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-									if (liRetVal != 2000)
+									if (liRetVal != (int)RetVal.SUCCESS)
 									{
 										oDbTransaction.Rollback();
 										loResult.Message = "Error Occured while saving Windows Session";
@@ -932,7 +932,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 										moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 										moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 										liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-										if (liRetVal != 2000)
+										if (liRetVal != (int)RetVal.SUCCESS)
 										{
 											oDbTransaction.Rollback();
 											loResult.RetVal = -1;
@@ -959,7 +959,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 											moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 											moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 											liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-											if (liRetVal != 2000)
+											if (liRetVal != (int)RetVal.SUCCESS)
 											{
 												oDbTransaction.Rollback();
 												loResult.RetVal = -1;
@@ -981,7 +981,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 							moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 							moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 							liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-							if (liRetVal != 2000)
+							if (liRetVal != (int)RetVal.SUCCESS)
 							{
 								loResult.Message = "Error Occured while saving Windows Session";
 								loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -1003,7 +1003,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 								moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 								moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 								liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-								if (liRetVal != 2000)
+								if (liRetVal != (int)RetVal.SUCCESS)
 								{
 									loResult.Message = "Error Occured while saving Windows Session";
 									loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
@@ -1026,7 +1026,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 									moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 									moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 									liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-									if (liRetVal != 2000)
+									if (liRetVal != (int)RetVal.SUCCESS)
 									{
 										oDbTransaction.Rollback();
 										loResult.Message = "Error Occured while saving Windows Session";
@@ -1050,7 +1050,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 										moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 										moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 										liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-										if (liRetVal != 2000)
+										if (liRetVal != (int)RetVal.SUCCESS)
 										{
 											oDbTransaction.Rollback();
 											loResult.RetVal = -1;
@@ -1075,7 +1075,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 											moDatabase.AddOutParameter(moDbCommand, "oRetVal", DbType.Int32, 4);
 											moDataSet = moDatabase.ExecuteDataSet(moDbCommand, oDbTransaction);
 											liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-											if (liRetVal != 2000)
+											if (liRetVal != (int)RetVal.SUCCESS)
 											{
 												oDbTransaction.Rollback();
 												loResult.RetVal = -1;
@@ -1094,7 +1094,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 					// Commit runs only after every machine has been written. A throw here still
 					// reports 2001.
 					oDbTransaction.Commit();
-					loResult.RetVal = 2000;
+					loResult.RetVal = (int)RetVal.SUCCESS;
 					oDbConnection.Close();
 				}
 			}
@@ -1103,7 +1103,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 				loResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
 				loResult.Message = aoExc.Message;
 				loResult.WriteError();
-				loResult.RetVal = 2001;
+				loResult.RetVal = (int)RetVal.FAILURE;
 				// Same guard as in the unnamed overload. It skips a finished or stale transaction,
 				// and the using block has already disposed the connection before this runs.
 				if (oDbTransaction != null && oDbTransaction.Connection != null)
@@ -1137,10 +1137,10 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 				// The cast throws if the procedure leaves oRetVal unset, so that case reports
 				// 2001, not -1.
 				liRetVal = (int)moDatabase.GetParameterValue(moDbCommand, "oRetVal");
-				if (liRetVal == 2000)
+				if (liRetVal == (int)RetVal.SUCCESS)
 				{
 					loResult.Message = "Record(s) Deleted";
-					loResult.RetVal = 2000;
+					loResult.RetVal = (int)RetVal.SUCCESS;
 				}
 				else
 				{
@@ -1159,7 +1159,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
 				loResult.WriteError();
 				// An exception reports 2001. Nothing needs to be rolled back because no
 				// transaction was opened.
-				loResult.RetVal = 2001;
+				loResult.RetVal = (int)RetVal.FAILURE;
 			}
 			return loResult;
 		}
