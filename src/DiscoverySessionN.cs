@@ -117,7 +117,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
                     loUDTResult.WriteError();
                     // The not-found code comes from the result object itself, not from the RetVal
                     // enum that is used for success and failure.
-                    loUDTResult.RetVal = (int)loUDTResult.RecNotFound;
+                    loUDTResult.RetVal = loUDTResult.RecNotFound;
                 }
             }
             catch (Exception e)
@@ -167,7 +167,7 @@ namespace WelnoRel.SAMS.BusinessLogicLayer
                     loUDTResult.Message = "Record Not Found";
                     loUDTResult.Source = "FileName: " + sf.GetFileName() + "\r\nMethod: " + sf.GetMethod().Name + " \r\nLine#: " + sf.GetFileLineNumber();
                     loUDTResult.WriteError();
-                    loUDTResult.RetVal = (int)loUDTResult.RecNotFound;
+                    loUDTResult.RetVal = loUDTResult.RecNotFound;
                 }
             }
             catch (Exception e)
